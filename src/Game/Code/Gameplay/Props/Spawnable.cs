@@ -1,0 +1,61 @@
+using System.Collections.Generic;
+using Game.Code.Core;
+using Game.Code.Gameplay.Road;
+using Game.Code.Pool;
+using Game.Code.Utilities;
+using UnityEngine;
+
+namespace Game.Code.Gameplay.Props
+{
+    /// <summary>
+    /// Roadside prop that picks a random sprite and returns to the pool once the road behind passes
+    /// it.
+    /// </summary>
+    public class Spawnable : MonoBehaviour, IPoolObject
+    {
+        [SerializeField] private List<Sprite> spawnableSprites;
+        [SerializeField] protected SpriteRenderer spritePlacement;
+
+        private bool isActive;
+
+        public SpriteRenderer SpritePlacement => spritePlacement;
+
+        private void Awake()
+        {
+            RoadGenerator.Instance.OnRoadDespawn += Despawn;
+        }
+
+        private void Despawn(Vector3 roadPosition)
+        {
+            // Inactive pooled objects ignore the event, so a prop is never despawned twice.
+            if (isActive)
+            {
+                if (transform.position.z < roadPosition.z)
+                {
+                    isActive = false;
+                    ObjectPool.Instance.Despawn(gameObject);
+                }
+            }
+        }
+
+        private void OnDestroy()
+        {
+            // Unsubscribes only when the singletons still exist and the game is not quitting.
+            if (ProtectTheCarSingleton<GameplayCore>.Instance != null && !ProtectTheCarSingleton<GameplayCore>.Instance.IsQuitting && RoadGenerator.Instance != null)
+            {
+                RoadGenerator.Instance.OnRoadDespawn -= Despawn;
+            }
+        }
+
+        public virtual void Spawn(Vector3 position)
+        {
+            spritePlacement.sprite = spawnableSprites.PickRandom();
+            transform.position = position;
+        }
+
+        public void Refresh()
+        {
+            isActive = true;
+        }
+    }
+}
