@@ -134,7 +134,7 @@ namespace Game.Code.Gameplay.Player
                 }
                 seq.OnComplete(OnTurnComplete);
 
-                OnDirectionChanged.Invoke(comingTurn.TurnDirection);
+                OnDirectionChanged?.Invoke(comingTurn.TurnDirection);
             }
         }
 

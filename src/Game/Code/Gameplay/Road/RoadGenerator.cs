@@ -58,7 +58,7 @@ namespace Game.Code.Gameplay.Road
 				GenerateNewSegment();
 			}
 
-			OnStartupRoadSpawned.Invoke();
+			OnStartupRoadSpawned?.Invoke();
 			isStartup = false;
 		}
 

@@ -1,0 +1,7 @@
+namespace CalsaLio.Ads.API.Data
+{
+    public enum AdPlacement
+    {
+        Banner
+    }
+}

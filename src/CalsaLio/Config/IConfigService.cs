@@ -1,0 +1,7 @@
+namespace CalsaLio.Config
+{
+    public interface IConfigService
+    {
+        T GetConfig<T>() where T : class;
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace CalsaLio.Economy.Currency.Bonus
+{
+    public class CurrencyBonusVisualsConfig : ScriptableObject
+    {
+    }
+}

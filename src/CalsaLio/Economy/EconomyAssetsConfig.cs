@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace CalsaLio.Economy
+{
+    public class EconomyAssetsConfig : ScriptableObject
+    {
+        public Sprite softCurrencyIcon;
+    }
+}

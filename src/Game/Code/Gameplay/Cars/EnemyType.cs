@@ -1,0 +1,9 @@
+namespace Game.Code.Gameplay.Cars
+{
+    public enum EnemyType
+    {
+        Obstacle,
+        Car,
+        Truck
+    }
+}

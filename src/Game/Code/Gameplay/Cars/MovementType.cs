@@ -1,0 +1,10 @@
+namespace Game.Code.Gameplay.Cars
+{
+    public enum MovementType
+    {
+        Left,
+        Right,
+        Forward,
+        Backward
+    }
+}

@@ -1,0 +1,8 @@
+namespace Game.Code.Gameplay.Cars
+{
+    public enum PositionType
+    {
+        Bottom = 0,
+        Top
+    }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Game.Code.Gameplay.Player
+{
+    /// <summary>
+    /// The car's shadow, hidden while the car is wrecked.
+    /// </summary>
+    public class Shadow : MonoBehaviour
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace Game.Code.Gameplay.PowerUps
+{
+    public enum PowerupType
+    {
+        Shield
+    }
+}

@@ -1,0 +1,7 @@
+namespace Game.Code.Sound
+{
+    public enum SoundType
+    {
+        TruckExplosion
+    }
+}
