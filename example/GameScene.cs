@@ -70,7 +70,7 @@ namespace Example
             }));
             var presets = Set(ScriptableObject.CreateInstance<PresetAsset>(),
                 ("tutorialCar", EnemyPrefab(EnemyType.Car)),
-                ("gemCar", EnemyPrefab(EnemyType.Car)),
+                ("gemCar", EnemyPrefab(EnemyType.Car, "GemCar")),
                 ("carPrefabs", new List<Enemy> { EnemyPrefab(EnemyType.Obstacle), EnemyPrefab(EnemyType.Car), EnemyPrefab(EnemyType.Truck) }),
                 ("aheadPreset", new List<PresetData>
                 {
@@ -137,7 +137,7 @@ namespace Example
 
         public void Run(float seconds)
         {
-            for (float time = 0; time < seconds; time += FRAME_TIME)
+            for (int frame = 0; frame < System.Math.Round(seconds / FRAME_TIME); frame++)
             {
                 Engine.Frame(FRAME_TIME);
             }
@@ -223,9 +223,9 @@ namespace Example
             return prefab.AddComponent<T>();
         }
 
-        private static Enemy EnemyPrefab(EnemyType type)
+        private static Enemy EnemyPrefab(EnemyType type, string name = null)
         {
-            return Set(Prefab<Enemy>(type.ToString(), new Vector3(1, 1, 2), LayerType.Enemy), ("type", type));
+            return Set(Prefab<Enemy>(name ?? type.ToString(), new Vector3(1, 1, 2), LayerType.Enemy), ("type", type));
         }
 
         private static PresetData Preset(params (EnemyType type, LineType line, float velocity)[] cars)

@@ -9,7 +9,6 @@ public class MoPubBase
 {
     public enum AdPosition
     {
-        TopCenter,
         BottomCenter
     }
 }

@@ -1,7 +1,6 @@
 // Stand-in for Unity's value types and maths helpers (Vector2, Vector3, Quaternion, Color, Rect,
 // Mathf, Random, AnimationCurve): a plain replacement, not the engine.
 using System;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -16,8 +15,6 @@ namespace UnityEngine
         }
 
         public static Vector2 zero => new Vector2(0, 0);
-
-        public override string ToString() => $"({x:0.00}, {y:0.00})";
     }
 
     public struct Vector3
@@ -42,8 +39,6 @@ namespace UnityEngine
         public static Vector3 operator *(Vector3 a, float d) => new Vector3(a.x * d, a.y * d, a.z * d);
         public static Vector3 operator *(float d, Vector3 a) => a * d;
         public static Vector3 operator /(Vector3 a, float d) => new Vector3(a.x / d, a.y / d, a.z / d);
-
-        public override string ToString() => $"({x:0.00}, {y:0.00}, {z:0.00})";
     }
 
     public struct Quaternion
@@ -54,14 +49,6 @@ namespace UnityEngine
     public struct Color
     {
         public float r, g, b, a;
-
-        public Color(float r, float g, float b, float a = 1)
-        {
-            this.r = r;
-            this.g = g;
-            this.b = b;
-            this.a = a;
-        }
     }
 
     public struct Rect
@@ -99,48 +86,21 @@ namespace UnityEngine
         public static int Range(int min, int max) => max > min ? generator.Next(min, max) : min;
     }
 
-    public struct Keyframe
-    {
-        public float time, value;
-
-        public Keyframe(float time, float value)
-        {
-            this.time = time;
-            this.value = value;
-        }
-    }
-
     /// <summary>
-    /// Evaluates linearly between its keys and holds the end values outside them.
+    /// A curve through two keys: linear between them, holding the end values outside.
     /// </summary>
     public class AnimationCurve
     {
-        private readonly List<Keyframe> keys;
+        private readonly float timeStart, valueStart, timeEnd, valueEnd;
 
-        public AnimationCurve(params Keyframe[] keys)
+        private AnimationCurve(float timeStart, float valueStart, float timeEnd, float valueEnd)
         {
-            this.keys = new List<Keyframe>(keys);
-            this.keys.Sort((a, b) => a.time.CompareTo(b.time));
+            (this.timeStart, this.valueStart, this.timeEnd, this.valueEnd) = (timeStart, valueStart, timeEnd, valueEnd);
         }
 
         public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
-            => new AnimationCurve(new Keyframe(timeStart, valueStart), new Keyframe(timeEnd, valueEnd));
+            => new AnimationCurve(timeStart, valueStart, timeEnd, valueEnd);
 
-        public float Evaluate(float time)
-        {
-            if (time <= keys[0].time)
-            {
-                return keys[0].value;
-            }
-            for (int i = 1; i < keys.Count; i++)
-            {
-                if (time <= keys[i].time)
-                {
-                    Keyframe a = keys[i - 1], b = keys[i];
-                    return a.value + (b.value - a.value) * (time - a.time) / (b.time - a.time);
-                }
-            }
-            return keys[keys.Count - 1].value;
-        }
+        public float Evaluate(float time) => Mathf.Lerp(valueStart, valueEnd, (time - timeStart) / (timeEnd - timeStart));
     }
 }
