@@ -35,8 +35,6 @@ namespace UnityEngine
 
     public static class Debug
     {
-        public static void Log(object message) => Console.WriteLine(message);
-
         public static void LogError(object message) => Console.WriteLine("Error: " + message);
 
         public static void LogErrorFormat(string format, params object[] args) => LogError(string.Format(format, args));
