@@ -30,6 +30,7 @@ namespace Example
             var core = scene.Core;
             var car = scene.Car;
             scene.Run(1);
+            Console.WriteLine($"tutorial: z {car.transform.position.z:0.0}, speed {scene.Player.Speed}, score {core.Score}");
 
             scene.ShopButtons[0].Click();
             float hitsLeft = core.GameConfig.PowerupList[0].Bonus;
