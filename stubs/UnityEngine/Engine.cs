@@ -22,7 +22,7 @@ namespace UnityEngine
             Time.deltaTime = deltaTime;
             Time.time += deltaTime;
             behaviours.RemoveAll(b => b.destroyed);
-            colliders.RemoveAll(c => c.destroyed || c.gameObject.destroyed);
+            colliders.RemoveAll(c => c.gameObject.destroyed);
 
             foreach (var behaviour in Live().Where(b => !b.started).ToList())
             {
