@@ -217,7 +217,7 @@ namespace DG.Tweening
         /// Stops the tweens on this transform, those in sequences too; with complete, each first
         /// jumps to its end and calls its OnComplete.
         /// </summary>
-        public static int DOKill(this Transform transform, bool complete = false)
+        public static void DOKill(this Transform transform, bool complete = false)
         {
             var running = DOTween.All().Where(t => ReferenceEquals(t.target, transform) && !t.isDone).ToList();
             foreach (var tween in running)
@@ -231,7 +231,6 @@ namespace DG.Tweening
                     tween.isDone = true;
                 }
             }
-            return running.Count;
         }
     }
 }

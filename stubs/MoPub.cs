@@ -20,7 +20,7 @@ public static class MoPubAndroid
     /// <summary>The banners on screen, by ad unit.</summary>
     public static HashSet<string> Banners { get; } = new HashSet<string>();
 
-    public static float BannerHeight { get; set; } = 50;
+    private const float BANNER_HEIGHT = 50;
 
     public static void InitializeSdk(bool consent) => MoPubManager.Post(() => MoPubManager.OnSdkInitalizedEvent?.Invoke(string.Empty));
 
@@ -31,7 +31,7 @@ public static class MoPubAndroid
         if (!string.IsNullOrEmpty(adUnitId) && loadedAdUnits.Contains(adUnitId))
         {
             Banners.Add(adUnitId);
-            MoPubManager.Post(() => MoPubManager.OnAdLoadedEvent?.Invoke(adUnitId, BannerHeight));
+            MoPubManager.Post(() => MoPubManager.OnAdLoadedEvent?.Invoke(adUnitId, BANNER_HEIGHT));
         }
         else
         {
