@@ -40,6 +40,7 @@ namespace Game.Code.Gameplay.Props
             // Trees touching a lamp are removed so props do not overlap.
             if (other.gameObject.layer == LayerConverter.GetLayerId(LayerType.Lamp))
             {
+                isActive = false;
                 ObjectPool.Instance.Despawn(gameObject);
             }
         }
