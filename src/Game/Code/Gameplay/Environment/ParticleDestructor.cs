@@ -1,6 +1,5 @@
 using System.Collections;
 using Game.Code.Pool;
-using Game.Code.Utilities;
 using UnityEngine;
 
 namespace Game.Code.Gameplay.Environment
@@ -33,7 +32,7 @@ namespace Game.Code.Gameplay.Environment
                 {
                     // When pooled is set, onlyDeactivate is ignored.
                     if (pooled)
-                        ProtectTheCarSingleton<ObjectPool>.Instance.Despawn(gameObject);
+                        ObjectPool.Instance.Despawn(gameObject);
                     else
                     {
                         if(onlyDeactivate)

@@ -20,7 +20,7 @@ namespace Game.Code.Gameplay.Player
         [UsedImplicitly]
         private void Despawn()
         {
-            Utilities.ProtectTheCarSingleton<Core.GameplayCore>.Instance.OnPowerupDeactivated.Invoke(PowerupType.Shield);
+            Core.GameplayCore.Instance.OnPowerupDeactivated.Invoke(PowerupType.Shield);
             gameObject.SetActive(false);
         }
 

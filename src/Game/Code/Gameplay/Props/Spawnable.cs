@@ -41,7 +41,7 @@ namespace Game.Code.Gameplay.Props
         private void OnDestroy()
         {
             // Unsubscribes only when the singletons still exist and the game is not quitting.
-            if (ProtectTheCarSingleton<GameplayCore>.Instance != null && !ProtectTheCarSingleton<GameplayCore>.Instance.IsQuitting && RoadGenerator.Instance != null)
+            if (GameplayCore.Instance != null && !GameplayCore.Instance.IsQuitting && RoadGenerator.Instance != null)
             {
                 RoadGenerator.Instance.OnRoadDespawn -= Despawn;
             }

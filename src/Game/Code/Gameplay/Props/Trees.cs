@@ -59,7 +59,7 @@ namespace Game.Code.Gameplay.Props
 
         private void OnDestroy()
         {
-            if (ProtectTheCarSingleton<GameplayCore>.Instance != null && !ProtectTheCarSingleton<GameplayCore>.Instance.IsQuitting && RoadGenerator.Instance != null)
+            if (GameplayCore.Instance != null && !GameplayCore.Instance.IsQuitting && RoadGenerator.Instance != null)
             {
                 RoadGenerator.Instance.OnRoadDespawn -= Despawn;
             }
