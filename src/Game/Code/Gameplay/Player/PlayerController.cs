@@ -23,7 +23,7 @@ namespace Game.Code.Gameplay.Player
         private bool isKilled;
 
         private float distance;
-        private float maxSpeedAndPoint;
+        private float maxSpeedAtPoint;
         private float speedMultiplier;
 
         private CustomConfig gameConfig => GameplayCore.Instance.GameConfig;
@@ -47,7 +47,7 @@ namespace Game.Code.Gameplay.Player
         private void Start()
         {
             Speed = gameConfig.TutorialSpeed;
-            maxSpeedAndPoint = gameConfig.MaxSpeedAtPoint;
+            maxSpeedAtPoint = gameConfig.MaxSpeedAtPoint;
             roadPoolStep = gameConfig.RoadSegmentLength;
         }
 
@@ -71,7 +71,7 @@ namespace Game.Code.Gameplay.Player
             distance += Speed * Time.deltaTime;
             // Progress reaches 1 once distance equals MaxSpeedAtPoint, after which speed stays at
             // MaxSpeed.
-            float progress = Mathf.Clamp01(distance / maxSpeedAndPoint);
+            float progress = Mathf.Clamp01(distance / maxSpeedAtPoint);
             Speed = Mathf.Lerp(gameConfig.StartSpeed, gameConfig.MaxSpeed, gameConfig.SpeedCurve.Evaluate(progress));
         }
 

@@ -33,12 +33,12 @@ namespace Game.Code.Gameplay.Road
 			var size = new Vector3(road.transform.localScale.x, GameplayCore.Instance.GameConfig.RoadSegmentLength + 0.1f, 1);
 			var position = Vector3.forward * (GameplayCore.Instance.GameConfig.RoadSegmentLength * 0.5f - 0.1f);
 
-			var bgPos = new Vector3(background.transform.localScale.x, GameplayCore.Instance.GameConfig.RoadSegmentLength + 0.1f, 1);
+			var backgroundSize = new Vector3(background.transform.localScale.x, GameplayCore.Instance.GameConfig.RoadSegmentLength + 0.1f, 1);
 
 			road.transform.localScale = size;
 			road.transform.localPosition = position;
 
-			background.transform.localScale = bgPos;
+			background.transform.localScale = backgroundSize;
 			background.transform.localPosition = position;
 		}
 
