@@ -52,7 +52,7 @@ namespace Tests
         {
             var turn = ObjectPool.Instance.Spawn<Turn>(GameplayCore.Environment.Turn.gameObject);
             GameScene.Set(turn, ("<TurnDirection>k__BackingField", direction));
-            turn.transform.position = new Vector3((int)scene.Car.CurrentLine * 1.3000001f, 0, CarZ + 1);
+            turn.transform.position = new Vector3((int)scene.Car.CurrentLine * Enemy.LINE_WIDTH, 0, CarZ + 1);
             scene.Run(0.2f);
             Assert.True(Spawner.Instance.IsBlocked);
             scene.Run(8);

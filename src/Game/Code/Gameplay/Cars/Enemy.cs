@@ -10,7 +10,7 @@ namespace Game.Code.Gameplay.Cars
     /// </summary>
     public class Enemy : MonoBehaviour, IPoolObject
     {
-        private const float LINE_WIDTH = 1.3000001f;
+        public const float LINE_WIDTH = 1.3000001f;
 
         [SerializeField] private EnemyType type;
 

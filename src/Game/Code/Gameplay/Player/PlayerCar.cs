@@ -112,12 +112,12 @@ namespace Game.Code.Gameplay.Player
                         // Lane index changes only after the tween ends, so CurrentLine still shows
                         // the old lane during the move. Duration is 1 / SpeedFactor, e.g. 0.5 s at
                         // double start speed.
-                        seq.Append(transform.DOLocalMoveX(-1.3000001f, 1f / PlayerController.Instance.SpeedFactor).SetEase(Ease.InOutBack).SetRelative().SetDelay(1f).OnComplete(() => { CurrentLine--; }));
+                        seq.Append(transform.DOLocalMoveX(-Enemy.LINE_WIDTH, 1f / PlayerController.Instance.SpeedFactor).SetEase(Ease.InOutBack).SetRelative().SetDelay(1f).OnComplete(() => { CurrentLine--; }));
                         carAnimator.SetBool(TURN_LEFT, true);
                         break;
 
                     case MovementType.Right:
-                        seq.Append(transform.DOLocalMoveX(1.3000001f, 1f / PlayerController.Instance.SpeedFactor).SetEase(Ease.InOutBack).SetRelative().SetDelay(1f).OnComplete(() => { CurrentLine++; }));
+                        seq.Append(transform.DOLocalMoveX(Enemy.LINE_WIDTH, 1f / PlayerController.Instance.SpeedFactor).SetEase(Ease.InOutBack).SetRelative().SetDelay(1f).OnComplete(() => { CurrentLine++; }));
                         carAnimator.SetBool(TURN_RIGHT, true);
                         break;
                     case MovementType.Forward:

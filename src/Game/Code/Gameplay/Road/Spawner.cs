@@ -109,9 +109,9 @@ namespace Game.Code.Gameplay.Road
         private void SpawnNextTurn()
         {
             var newTurn = ObjectPool.Instance.Spawn<Turn>(GameplayCore.Environment.Turn.gameObject);
-            // The turn's x follows the player's current lane index times 1.3000001, and its z is
+            // The turn's x follows the player's current lane index times LINE_WIDTH, and its z is
             // the ahead spawn point.
-            newTurn.transform.position = new Vector3((int)Player.PlayerController.Instance.Car.CurrentLine * 1.3000001f, 0, aheadSpawnPoint.transform.position.z);
+            newTurn.transform.position = new Vector3((int)PlayerController.Instance.Car.CurrentLine * Enemy.LINE_WIDTH, 0, aheadSpawnPoint.transform.position.z);
 
             enemyCount = 0;
             // The next group waits a safe zone past the turn.
