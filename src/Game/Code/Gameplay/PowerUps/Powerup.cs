@@ -93,8 +93,7 @@ namespace Game.Code.Gameplay.PowerUps
             {
                 // Spends currency first; the state changes and event fire only if payment
                 // succeeded.
-                bool result = HApi.TryRemoveSoftCurrency(powerupConfig.Price);
-                if (result)
+                if (HApi.TryRemoveSoftCurrency(powerupConfig.Price))
                 {
                     isActive = true;
                     SetState();
