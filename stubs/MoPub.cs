@@ -22,7 +22,7 @@ public static class MoPubAndroid
 
     private const float BANNER_HEIGHT = 50;
 
-    public static void InitializeSdk(bool consent) => MoPubManager.Post(() => MoPubManager.OnSdkInitalizedEvent?.Invoke(string.Empty));
+    public static void InitializeSdk(bool consent) => MoPubManager.Post(() => MoPubManager.OnSdkInitializedEvent?.Invoke(string.Empty));
 
     public static void LoadBannerPluginsForAdUnits(string[] adUnitIds) => loadedAdUnits.UnionWith(adUnitIds);
 
@@ -49,7 +49,7 @@ public class MoPubManager : MonoBehaviour
 {
     private static readonly Queue<Action> reports = new Queue<Action>();
 
-    public static Action<string> OnSdkInitalizedEvent;
+    public static Action<string> OnSdkInitializedEvent;
     public static Action<string, float> OnAdLoadedEvent;
     public static Action<string, string> OnAdFailedEvent;
     public static Action<string> OnAdClickedEvent;

@@ -26,7 +26,7 @@ namespace CalsaLio.Ads.Implementation.Services.MoPubService
             }
             else
             {
-                MoPubManager.OnSdkInitalizedEvent += OnInitComplete;
+                MoPubManager.OnSdkInitializedEvent += OnInitComplete;
             }
 
             // Plugin loading runs whether or not the SDK has finished initialising.

@@ -21,7 +21,7 @@ namespace CalsaLio.Ads.Implementation.Services.MoPubService
             if (!isStarted)
             {
                 isStarted = true;
-                MoPubManager.OnSdkInitalizedEvent += errorMsg => isInitialised = true;
+                MoPubManager.OnSdkInitializedEvent += errorMsg => isInitialised = true;
                 MoPubAndroid.InitializeSdk(consent);
             }
         }
